@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using ListExtended;
 using UI.Dates;
 using UnityEngine;
 using UnityEngine.UI;
@@ -204,7 +205,7 @@ public class EventsAndTasksManager : MonoBehaviour
         Debug.Log($"Date selected: {selectedDate.ToShortDateString()}");
     }
 
-    private void ShowNewTaskDialog()
+    public void ShowNewTaskDialog()
     {
         ExistingTasksDialog.SetActive(false);
         NewTaskDialog.SetActive(true);

@@ -1,0 +1,8 @@
+/// <summary>
+/// What the calendar was opened for.
+/// </summary>
+public enum CalendarFlow
+{
+    NewEvent,
+    NewTask
+}
