@@ -79,10 +79,11 @@ public class Scene
     public void Print()
     {
         FieldInfo[] fields = typeof(EventsAndTasksManager).GetFields();
-        Console.WriteLine("shown: " + string.Join(", ", fields.Where(f => Field(f.Name) is GameObject o && o.activeSelf).Select(f => f.Name)));
+        Console.WriteLine("shown: " + string.Join(", ", fields.Where(f => f.GetValue(Manager) is GameObject o && o.activeSelf).Select(f => f.Name)));
         foreach (FieldInfo field in fields)
         {
-            string text = (Field(field.Name) as InputField)?.text ?? (Field(field.Name) as TMP_InputField)?.text;
+            object value = field.GetValue(Manager);
+            string text = (value as InputField)?.text ?? (value as TMP_InputField)?.text;
             if (!string.IsNullOrEmpty(text)) { Console.WriteLine($"{field.Name}: {text.Replace("\n", " | ")}"); }
         }
         Console.WriteLine("main text: " + MainText.text);
