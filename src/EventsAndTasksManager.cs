@@ -44,8 +44,8 @@ public class EventsAndTasksManager : MonoBehaviour
 
     private CalendarFlow flow;
     private DateTime lastSelectedDate;
-    private List<EventDay> existingEvents;
-    private List<TaskDay> existingTasks;
+    private List<EventDay> existingEvents = new List<EventDay>();
+    private List<TaskDay> existingTasks = new List<TaskDay>();
 
 
     public void OpenCalendarForEvents()
@@ -103,7 +103,7 @@ public class EventsAndTasksManager : MonoBehaviour
     private void ReloadEvents()
     {
         // If the drive or folder cannot be read, the exception is only logged and existingEvents
-        // keeps its previous value, which is null before the first successful load.
+        // keeps its previous value, which is empty before the first successful load.
         try
         {
             string driveName = WatchUploaderManager.GetWatchDriveName();
@@ -150,10 +150,10 @@ public class EventsAndTasksManager : MonoBehaviour
                 return new TaskDay
                 {
                     Date = serializableDate,
-                    //Save task name with checkbox status (if done). Convert format to dictionary
+                    //Save task name with checkbox status (if done). Convert format to name and status pairs
                     Tasks = tasksWithStatus.Select(t => new KeyValuePair<string, bool>(
                         t.Substring(5, t.Length - 5), t.Substring(0, 4) == "0001"))
-                        .ToDictionary(x => x.Key, x => x.Value)
+                        .ToList()
                 };
             }).ToList();
         }
@@ -275,9 +275,10 @@ public class EventsAndTasksManager : MonoBehaviour
 
         Debug.Log($"Event: {eventName} at: {eventHour}:{eventMinutes}");
 
-        // Pads to two digits, so hour "9" and minute "5" give the line "0905,name".
-        if(eventHour.Length == 1) { eventHour = $"0{eventHour}"; }
-        if(eventMinutes.Length == 1) { eventMinutes = $"0{eventMinutes}"; }
+        // Pads to two digits, so hour "9" and minute "5" give the line "0905,name", and an empty
+        // field gives "00".
+        eventHour = eventHour.PadLeft(2, '0');
+        eventMinutes = eventMinutes.PadLeft(2, '0');
 
         Save(WatchCalendarFolder, eventDate, $"{eventHour}{eventMinutes},{eventName}");
         HourEventDialog.SetActive(false);

@@ -154,8 +154,7 @@ public class FlagEraser {
             iStartIndex = mainText.selectionStringAnchorPosition;
         }
 
-        // With an empty selection at index 0 this reads index -1 and throws.
-        if (strText[iEndIndex - 1] == ' ') // ignore space at the end if text selected that way
+        if (iEndIndex > 0 && strText[iEndIndex - 1] == ' ') // ignore space at the end if text selected that way
         {
             iEndIndex = iEndIndex - 1;
         }
@@ -165,9 +164,9 @@ public class FlagEraser {
 
         // Moves the start past every tag that opens at the selection start, so "<b><i>word" starts
         // at "word".
-        if (strText[iStartIndex] == '<') // if cursor starts before tag
+        if (iStartIndex < iEndIndex && strText[iStartIndex] == '<') // if cursor starts before tag
         {
-            while (strText[iStartIndex] == '<')
+            while (iStartIndex < iEndIndex && strText[iStartIndex] == '<')
             {
                 for (int i = iStartIndex; i < iEndIndex; i++)
                 {
@@ -181,9 +180,9 @@ public class FlagEraser {
         }
         // Moves the end back before trailing closing tags, so "word</i></b>" ends right after
         // "word".
-        if (strText[iEndIndex - 1] == '>') // if cursour ends after closing tag
+        if (iEndIndex > 0 && strText[iEndIndex - 1] == '>') // if cursour ends after closing tag
         {
-            while (strText[iEndIndex - 1] == '>')
+            while (iEndIndex > iStartIndex && strText[iEndIndex - 1] == '>')
             {
                 for (int i = iEndIndex - 1; i > iStartIndex; i--)
                 {
@@ -199,7 +198,7 @@ public class FlagEraser {
                 }
             }
         }
-        if (iStartIndex > 0)
+        if (iStartIndex > 0 && iEndIndex > iStartIndex)
         {
             if (strText.Substring(iEndIndex - 1, 1) == ">")
             {
@@ -249,7 +248,7 @@ public class FlagEraser {
     {
         // Find all indexes of open and close tags
         // Create dictionaries
-        openTags = strText.AllIndexesWithValue("<" + called);
+        openTags = strText.AllIndexesWithValue(OpenTag(called));
         // Align tags are handled without closing tags, so endTags keeps its previous value on
         // align passes.
         if(called != "align")
@@ -275,6 +274,13 @@ public class FlagEraser {
         {
             CanUndoBIU(called);
         }
+    }
+
+    // Bold, italic and underline tags take no value, so they are matched whole and "<br>" or
+    // "<indent=...>" are not taken for them.
+    private static string OpenTag(string called)
+    {
+        return called == "b" || called == "i" || called == "u" ? "<" + called + ">" : "<" + called;
     }
 
     /// <summary>
@@ -350,7 +356,7 @@ public class FlagEraser {
         }
         else if(iStartIndex == 0) // text styling can also exist at index 0
         {
-            if(strText[iStartIndex] == '<')
+            if(iStartIndex < strText.Length && strText[iStartIndex] == '<')
             {
                 foreach (var tag in openTags)
                 {
@@ -385,7 +391,7 @@ public class FlagEraser {
                 }
             }
         }
-        else if (strText[iEndIndex - 1] == '>')
+        else if (iEndIndex > 0 && strText[iEndIndex - 1] == '>')
         {
             int closeFirstIndex;
             int tempIndex = iEndIndex - 1;
@@ -545,7 +551,7 @@ public class FlagEraser {
             }
             tagsToEraseList2.Clear();
         }
-        openTags = strText.AllIndexesWithValue("<" + called);
+        openTags = strText.AllIndexesWithValue(OpenTag(called));
         // dealing with align
         // in align situation there should not be any closing tag OR there should be the same amount of them as of opened ones
         // BUT there was some deleting mistake if only alignment was erased
@@ -611,7 +617,7 @@ public class FlagEraser {
             }
             tagsToEraseList1.Clear();
         }
-        openTags = strText.AllIndexesWithValue("<" + called);
+        openTags = strText.AllIndexesWithValue(OpenTag(called));
         if (called != "align")
         {
             endTags = strText.AllIndexesWithValue("</" + called + ">");
@@ -653,15 +659,15 @@ public class FlagEraser {
 	private void CheckStartings ()
 	{
 		iStartTemp = iStartIndex;
-		if(iStartIndex != 0)
-		{// check if not at very beginning of text
+		if(iStartIndex != 0 && iStartIndex != strText.Length)
+		{// check if not at very beginning or end of text
 			while(iStartIndex != 0 || strText [iStartIndex] != ' ') 
 			{// while not space character
                 
 				int tempIndex = iStartIndex;
 				while(true)
 				{
-					if (strText [tempIndex] == ' ') 
+					if (tempIndex == 0 || strText [tempIndex] == ' ') 
 					{
 						iStartIndex = tempIndex;
 						break;
@@ -748,25 +754,19 @@ public class FlagEraser {
     private bool HasCalledTag(string called) 
     {
         int checkStart = iStartIndex;
-        var test = strText.AllIndexesWithValue("<" + called);
+        var test = strText.AllIndexesWithValue(OpenTag(called));
         if (test.Count > 0)
         {
-            while (strText[checkStart-1] == '>')
+            while (checkStart > 0 && strText[checkStart-1] == '>')
             {
-                foreach(int key in test.Keys)
+                int key = strText.LastIndexOf('<', checkStart - 1);
+                if (test.ContainsKey(key))
                 {
-                    if(strText[key] == '<')
-                    {
-                        if (test.ContainsKey(key))
-                        {
-                            return true;
-                        }
-                        else
-                        {
-                            checkStart = key;
-                            break;
-                        }
-                    }
+                    return true;
+                }
+                else
+                {
+                    checkStart = key;
                 }
             }
         }

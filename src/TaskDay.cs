@@ -8,7 +8,7 @@ using UI.Dates;
 public class TaskDay
 {
     public SerializableDate Date;
-    public Dictionary<string, bool> Tasks;
+    public List<KeyValuePair<string, bool>> Tasks;
 
     public override string ToString()
     {

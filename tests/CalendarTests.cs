@@ -77,10 +77,10 @@ public class CalendarTests
     [Fact]
     public void DayWithTasksShowsWhetherEachIsDone()
     {
-        Scene scene = NewScene("TSK/261215.txt", "0001,Milk\n0000,Bank");
+        Scene scene = NewScene("TSK/261215.txt", "0001,Milk\n0000,Bank\n0000,Milk");
         scene.Manager.OpenCalendarForTasks();
         scene.Pick(Day);
-        Assert.Equal("[x] Milk\n[ ] Bank", scene.Manager.ExistingTasksInput.text);
+        Assert.Equal("[x] Milk\n[ ] Bank\n[ ] Milk", scene.Manager.ExistingTasksInput.text);
 
         scene.Manager.ShowNewTaskDialog();
         Assert.True(scene.Manager.NewTaskDialog.activeSelf);
@@ -151,5 +151,19 @@ public class CalendarTests
 
         Assert.Contains("FormatException", console.ToString());
         Assert.Equal(new SerializableDate[] { Day }, scene.Manager.CalendarDatePicker.SelectedDates);
+    }
+
+    [Fact]
+    public void MissingDriveShowsNoDaysAndTheNewEntryDialogs()
+    {
+        Scene scene = new Scene(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()));
+        scene.Manager.OpenCalendarForEvents();
+        Assert.Empty(scene.Manager.CalendarDatePicker.SelectedDates);
+        scene.Pick(Day);
+        Assert.True(scene.Manager.NewEventDialog.activeSelf);
+
+        scene.Manager.OpenCalendarForTasks();
+        scene.Pick(Day);
+        Assert.True(scene.Manager.NewTaskDialog.activeSelf);
     }
 }

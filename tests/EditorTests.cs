@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using Assets.Scripts.Extensions;
 using Assets.Scripts.Images;
 using ListExtended;
@@ -36,7 +37,7 @@ public class EditorTests
     private static TMP_InputField Erase(string text, int anchor, int focus, Action<FlagEraser, TMP_InputField> erase)
     {
         var field = new TMP_InputField { text = text, selectionStringAnchorPosition = anchor, selectionStringFocusPosition = focus };
-        erase(new FlagEraser(), field);
+        Assert.True(Task.Run(() => erase(new FlagEraser(), field)).Wait(5000), "the eraser hangs");
         return field;
     }
 
@@ -52,6 +53,20 @@ public class EditorTests
 
         TMP_InputField mark = Erase("Plain text here", 6, 10, (e, f) => e.EraseMark(f, "", out f));
         Assert.Equal("Plain text here", mark.text);
+
+        TMP_InputField lineBreak = Erase("<b>One<br>two</b> end", 3, 13, (e, f) => e.EraseBold(f, "", out f));
+        Assert.Equal("One<br>two end", lineBreak.text);
+    }
+
+    [Fact]
+    public void FlagEraserStopsAtTheEdgesOfTheTextAndTheSelection()
+    {
+        Assert.Equal("Hello <b>world</b>", Erase("Hello <b>world</b>", 2, 4, (e, f) => e.EraseBold(f, "", out f)).text);
+        Assert.Equal("Hello <b>world</b>", Erase("Hello <b>world</b>", 0, 0, (e, f) => e.EraseBold(f, "", out f)).text);
+        Assert.Equal("Hello <b>world</b>", Erase("Hello <b>world</b>", 18, 18, (e, f) => e.EraseBold(f, "", out f)).text);
+        Assert.Equal("", Erase("", 0, 0, (e, f) => e.EraseBold(f, "", out f)).text);
+        Assert.Equal("Hi <i>word</i>", Erase("Hi <b><i>word</i></b>", 3, 6, (e, f) => e.EraseBold(f, "", out f)).text);
+        Assert.Equal("Hi <b></b> there", Erase("Hi <b></b> there", 3, 10, (e, f) => e.EraseBold(f, "", out f)).text);
     }
 
     [Fact]
