@@ -202,11 +202,11 @@ public class FlagEraser {
         {
             if (strText.Substring(iEndIndex - 1, 1) == ">")
             {
-                for (int i20 = 0; i20 < diff; i20++)
+                for (int i = 0; i < diff; i++)
                 {
-                    if (strText.Substring(iEndIndex - i20 - 1, 1) == "<")
+                    if (strText.Substring(iEndIndex - i - 1, 1) == "<")
                     {
-                        iEndIndex = iEndIndex - i20 - 1;
+                        iEndIndex = iEndIndex - i - 1;
                         break;
                     }
                 }
@@ -237,10 +237,10 @@ public class FlagEraser {
         // Publishes the selected text and its start on the office manager's static fields.
         AlrerixOfficeManager.strMidText = strMidString;
         AlrerixOfficeManager.iStart = iStartIndex;
-        mainText.selectionAnchorPosition = iStartIndex + strMidString.ToString().Length;
+        mainText.selectionAnchorPosition = iStartIndex + strMidString.Length;
         mainText.selectionFocusPosition = iStartIndex;
         mainText.selectionStringFocusPosition = iStartIndex;
-        mainText.selectionStringAnchorPosition = iStartIndex + strMidString.ToString().Length;
+        mainText.selectionStringAnchorPosition = iStartIndex + strMidString.Length;
         mainText.Select();
     }
 
