@@ -499,8 +499,8 @@ public class FlagEraser {
     /// </summary>
     private void CheckAndEraseInside(string called) // erase tags that are within selected text
     {
-        List<int> tagsToEraseList1 = new List<int>(); 
-        List<int> tagsToEraseList2 = new List<int>();
+        List<int> openTagsToErase = new List<int>(); 
+        List<int> closeTagsToErase = new List<int>();
 
         CheckStartings();// if user sleect any word partially modify selection to full words
 
@@ -508,7 +508,7 @@ public class FlagEraser {
         {
             if (item.Key >= iStartIndex && item.Key < iEndIndex)
             {
-                tagsToEraseList1.Add(item.Key);
+                openTagsToErase.Add(item.Key);
             }
         }
         // undo casting changes
@@ -520,18 +520,18 @@ public class FlagEraser {
             {
                 if (item.Key <= iEndIndex && item.Key > iStartIndex)
                 {
-                    tagsToEraseList2.Add(item.Key);
+                    closeTagsToErase.Add(item.Key);
                 }
             }
         }
 
         int offset = 0;
         int iEndCheck = iEndIndex;
-        if (tagsToEraseList2.Count > 0 && tagsToEraseList1.Count > 0)
+        if (closeTagsToErase.Count > 0 && openTagsToErase.Count > 0)
         {
             // move backwards thrugh it
             // avoid shifting axis
-            foreach (var item in tagsToEraseList2.AsEnumerable().Reverse())
+            foreach (var item in closeTagsToErase.AsEnumerable().Reverse())
             {
                 strText = strText.Remove(item, called.Length + 3);
                 offset++;
@@ -541,7 +541,7 @@ public class FlagEraser {
                 }
                 // bold, italic and underline should not need closing tags
 
-                if (iEndCheck == tagsToEraseList2[(tagsToEraseList2.Count - 1)] && called != "i" && called != "u" && called != "b" && tagsToEraseList1.Count < tagsToEraseList2.Count)
+                if (iEndCheck == closeTagsToErase[(closeTagsToErase.Count - 1)] && called != "i" && called != "u" && called != "b" && openTagsToErase.Count < closeTagsToErase.Count)
                 {
                     strText = strText.Insert(iEndIndex, "</" + called + ">");
                     offset--;
@@ -549,7 +549,7 @@ public class FlagEraser {
                     iEndCheck = strText.Length + 1;
                 }
             }
-            tagsToEraseList2.Clear();
+            closeTagsToErase.Clear();
         }
         openTags = strText.AllIndexesWithValue(OpenTag(called));
         // dealing with align
@@ -559,27 +559,27 @@ public class FlagEraser {
 
         if(called == "align")
         {
-            offset = tagsToEraseList1.Count;
+            offset = openTagsToErase.Count;
         }
 
         // go backwards through it
         //Reverse the openTags dictionary and put it into the List (Just the Key part)
-        tagsToEraseList1.Clear();
+        openTagsToErase.Clear();
         // Opening tags are walked from the end of the text back, so removals do not shift the
         // indexes still to be removed.
         foreach (var item in openTags.Reverse())
         {
             if (offset > 0 && item.Key < iEndIndex)
             {
-                tagsToEraseList1.Add(item.Key);
+                openTagsToErase.Add(item.Key);
                 offset--;
             }
         }
         // for all indexes found within highlited text remove that tag
         // update endtags and opentags dictionaries and strmidtext
-        if (tagsToEraseList1.Count > 0)
+        if (openTagsToErase.Count > 0)
         {
-            foreach (var item in tagsToEraseList1)
+            foreach (var item in openTagsToErase)
             {
                 // checking for closing bracket which is index after opened tag - "<" - so we need to add 1
                 int iEnd = 0;
@@ -611,11 +611,11 @@ public class FlagEraser {
                     uErased = true;
                 }
             }
-            if (iStartIndex > tagsToEraseList1[(tagsToEraseList1.Count - 1)])
+            if (iStartIndex > openTagsToErase[(openTagsToErase.Count - 1)])
             {
-                iStartIndex = tagsToEraseList1[(tagsToEraseList1.Count - 1)];
+                iStartIndex = openTagsToErase[(openTagsToErase.Count - 1)];
             }
-            tagsToEraseList1.Clear();
+            openTagsToErase.Clear();
         }
         openTags = strText.AllIndexesWithValue(OpenTag(called));
         if (called != "align")
@@ -754,13 +754,13 @@ public class FlagEraser {
     private bool HasCalledTag(string called) 
     {
         int checkStart = iStartIndex;
-        var test = strText.AllIndexesWithValue(OpenTag(called));
-        if (test.Count > 0)
+        var calledOpenTags = strText.AllIndexesWithValue(OpenTag(called));
+        if (calledOpenTags.Count > 0)
         {
             while (checkStart > 0 && strText[checkStart-1] == '>')
             {
                 int key = strText.LastIndexOf('<', checkStart - 1);
-                if (test.ContainsKey(key))
+                if (calledOpenTags.ContainsKey(key))
                 {
                     return true;
                 }
